@@ -137,7 +137,7 @@ Press CTRL+C to cancel.", args[0], args[1]);
         /// This class converts one file at a time, hand by hand. A line that starts a new hand
         /// resets all per-hand state, so state from one hand never carries over into the next.
         /// </summary>
-        private sealed class LogConverter {
+        internal sealed class LogConverter {
             private enum Phase {
                 Headline,
                 PlayerList,
