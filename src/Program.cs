@@ -455,7 +455,7 @@ Table Speed #{5} (Real Money)", new object[] { myGameId, ante, smallBlind, bigBl
                             dst.WriteLine("{0} is all-In  [{1:D}]", partyPlayer, raiseBy);
                         else {
                             dst.WriteLine("{0} raises [{1:D}].", partyPlayer, raiseBy);
-                            moneyinpot[player] += amount;
+                            moneyinpot[player] += raiseBy;
                         }
                         break;
 

@@ -158,5 +158,23 @@ c is all-In  [900]
 b is all-In  [100]
 ", output);
         }
+
+        [Fact]
+        public void RaiseFromABlindAddsOnlyTheRaisedAmount() {
+            var output = Convert(string.Format(Header, 200, "10/20") + @"Seat 1: hero (200)
+Seat 2: villain (1,000)
+villain posts the small blind of 10
+hero posts the big blind of 20
+The button is in seat #2
+*** HOLE CARDS ***
+villain raises to 60
+hero raises to 120
+villain calls 60
+*** FLOP *** [2c 7d Ts]
+hero bets 60
+villain folds
+");
+            Assert.Contains("hero bets [60].", output);
+        }
     }
 }
