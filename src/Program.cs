@@ -263,6 +263,7 @@ Table Speed #{5} (Real Money)", new object[] { myGameId, ante, smallBlind, bigBl
                                 stacks.Clear();
                                 moneyinpot.Clear();
                                 seats.Clear();
+                                sbGame.Length = 0;
 
                                 // The phase moves from Headline to PlayerList. Phase.Game is only
                                 // reached after the button line.

@@ -176,5 +176,27 @@ villain folds
 ");
             Assert.Contains("hero bets [60].", output);
         }
+
+        [Fact]
+        public void HandCutOffBeforeItsButtonLineLeavesNoBlindsInTheNextHand() {
+            var seats = @"Seat 1: hero (200)
+Seat 2: villain (1,000)
+";
+            var output = Convert(string.Format(Header, 300, "10/20") + seats + @"villain posts the small blind of 10
+hero posts the big blind of 20
+" + string.Format(Header, 301, "15/30") + seats + @"hero posts the small blind of 15
+villain posts the big blind of 30
+The button is in seat #1
+*** HOLE CARDS ***
+hero folds
+Uncalled bet of 15 returned to villain
+villain wins the pot (30)
+");
+            Assert.Contains(@"Blinds(15/30)
+hero posts small blind [15]
+villain posts big blind [30]
+** Dealing down cards **", output);
+            Assert.DoesNotContain("[10]", output);
+        }
     }
 }
