@@ -18,7 +18,7 @@ namespace ft2pp {
         private static volatile int empty = 0;
         private static int total = 0;
         private static object syncRoot = new Object();
-        private static string[] fs;
+        private static string[] files;
 
         private static void WriteLine(this System.Text.StringBuilder sb, string format, params object[] arg) {
             sb.AppendFormat(format, arg);
@@ -49,8 +49,8 @@ Which was adapted from previous work done by contributor_one, contributor_two or
 Press CTRL+C to cancel.", args[0], args[1]);
 
             destPath = args[1];
-            fs = Directory.GetFiles(args[0], "*.txt", SearchOption.TopDirectoryOnly);
-            total = fs.Length;
+            files = Directory.GetFiles(args[0], "*.txt", SearchOption.TopDirectoryOnly);
+            total = files.Length;
             Console.WriteLine("\r\nTotal files: {0}", total);
             var start = DateTime.Now;
 
@@ -84,13 +84,13 @@ Press CTRL+C to cancel.", args[0], args[1]);
 
             // Each thread gets its own converter, because the converter keeps per-hand state in
             // instance fields and dictionaries.
-            var tmr = new LogConverter();
+            var converter = new LogConverter();
             // Each thread claims the next file index atomically, so no file is handled twice;
             // Increment returns the new value, hence the -1. With total 3, the claimed values are
             // 0, 1, 2, and any later claim stops the loop.
             for (var i = Interlocked.Increment(ref current) - 1; i < total; i = Interlocked.Increment(ref current) - 1) {
 
-                var f = fs[i];
+                var f = files[i];
                 if (f.EndsWith("Summary.txt")) {
                     // These counters are incremented with ++ on volatile fields, which is not
                     // atomic, so with several threads the displayed counts can fall short of the
@@ -102,7 +102,7 @@ Press CTRL+C to cancel.", args[0], args[1]);
 
                         bool hasData;
                         using (var dst = File.CreateText(destFile)) {
-                            tmr.ConvertFile(src, dst);
+                            converter.ConvertFile(src, dst);
                             dst.Flush();
                             // The length is read after Flush and before the writer is disposed, so
                             // buffered text is counted; a file that converted to nothing has
