@@ -190,8 +190,8 @@ Press CTRL+C to cancel.", args[0], args[1]);
 
                 var phase = Phase.Headline;
 
-                string bankroll = null;
-                string ante = null;
+                string buyIn = null;
+                string tournamentId = null;
                 string smallBlind = null;
                 string bigBlind = null;
 
@@ -224,7 +224,7 @@ Press CTRL+C to cancel.", args[0], args[1]);
 
                                 // The buy-in and tournament id are taken from the first hand only,
                                 // because every hand in a file belongs to the same tournament. For
-                                // example, "$10 + $1" splits into 10 and 1, giving a bankroll of
+                                // example, "$10 + $1" splits into 10 and 1, giving a buy-in of
                                 // "$11.00".
                                 if (first) {
                                     //Getting buyin level/bounty/etc
@@ -233,8 +233,8 @@ Press CTRL+C to cancel.", args[0], args[1]);
                                     if (chunks.Length > 1)
                                         nobounty = decimal.Parse(chunks[1].Trim('$'));
                                     decimal result = decimal.Parse(chunks[0].Trim('$')) + nobounty;
-                                    bankroll = result.ToString("C2");
-                                    ante = m.Groups[4].Value;
+                                    buyIn = result.ToString("C2");
+                                    tournamentId = m.Groups[4].Value;
                                     first = false;
                                 } else {
                                     // The buffered output of the previous hand is written before
@@ -254,7 +254,7 @@ Press CTRL+C to cancel.", args[0], args[1]);
 #Game No : {0}
 ***** Hand History for Game {0} *****
 NL Texas Hold'em {6} USD Buy-in Trny:{1} Level:1   Blinds({2}/{3}) - {4:dddd, MMMM dd, HH:mm:ss ET yyyy}
-Table Speed #{5} (Real Money)", new object[] { myGameId, ante, smallBlind, bigBlind, gameStart, tableNum, bankroll });
+Table Speed #{5} (Real Money)", new object[] { myGameId, tournamentId, smallBlind, bigBlind, gameStart, tableNum, buyIn });
                                 totalpot = 0;
                                 summary = false;
                                 shown = false;
@@ -303,7 +303,7 @@ Table Speed #{5} (Real Money)", new object[] { myGameId, ante, smallBlind, bigBl
                                         foreach (var s in seats) {
                                             dst.WriteLine(s);
                                         }
-                                        dst.WriteLine("Trny:{0} Level:1", ante);
+                                        dst.WriteLine("Trny:{0} Level:1", tournamentId);
                                         dst.WriteLine("Blinds({0}/{1})", smallBlind, bigBlind);
                                         dst.Write(sbGame.ToString());
                                         sbGame.Length = 0;
