@@ -20,7 +20,7 @@ namespace ft2pp {
         private static object syncRoot = new Object();
         private static string[] files;
 
-        private static void WriteLine(this System.Text.StringBuilder sb, string format, params object[] arg) {
+        private static void WriteLine(this StringBuilder sb, string format, params object[] arg) {
             sb.AppendFormat(format, arg);
             sb.Append(Environment.NewLine);
         }
@@ -305,7 +305,7 @@ Table Speed #{5} (Real Money)", new object[] { myGameId, tournamentId, smallBlin
                                         }
                                         dst.WriteLine("Trny:{0} Level:1", tournamentId);
                                         dst.WriteLine("Blinds({0}/{1})", smallBlind, bigBlind);
-                                        dst.Write(sbGame.ToString());
+                                        dst.Write(sbGame);
                                         sbGame.Length = 0;
                                         seats.Clear();
                                         phase++;
